@@ -4,7 +4,6 @@ using Avalonia.Headless.XUnit;
 using Avalonia.Controls;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
-using DriverGeek.ViewModels;
 using DriverGeek.Views;
 using Xunit;
 
@@ -22,9 +21,9 @@ public class MainWindowTests
     [AvaloniaFact]
     public void Main_window_shows_the_three_views_each_with_its_view_model()
     {
-        var window = App.CreateMainWindow();
+        var machine = new Machine();
+        var (window, vm) = (machine.Window, machine.Vm);
         window.Show();
-        var vm = (MainWindowViewModel)window.DataContext!;
         var tabs = window.GetVisualDescendants().OfType<TabControl>().Single();
         UserControl Shown(int tab)
         {
