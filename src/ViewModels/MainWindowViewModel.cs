@@ -29,5 +29,6 @@ public partial class MainWindowViewModel(IWindowsHost host, Services.Settings se
             }
         });
         Drivers.Show(devices, updates, error);
+        Updates.Show(devices, updates);
     }
 }
