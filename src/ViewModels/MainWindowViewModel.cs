@@ -5,23 +5,32 @@ using DriverGeek.Services;
 namespace DriverGeek.ViewModels;
 
 /// <summary>The main window: the Scan button and the three views' view models.</summary>
-public partial class MainWindowViewModel(IWindowsHost host, Services.Settings settings) : ObservableObject
+public partial class MainWindowViewModel : ObservableObject
 {
+    readonly IWindowsHost _host;
+    readonly Services.Settings _settings;
+
+    public MainWindowViewModel(IWindowsHost host, Services.Settings settings)
+    {
+        (_host, _settings) = (host, settings);
+        Updates = new(host, settings, () => ScanCommand.ExecuteAsync(null));
+    }
+
     public DriversViewModel Drivers { get; } = new();
-    public UpdatesViewModel Updates { get; } = new();
+    public UpdatesViewModel Updates { get; }
     public SettingsViewModel Settings { get; } = new();
 
     /// <summary>Reads the devices and asks Windows Update; installs and changes nothing.</summary>
     [RelayCommand]
     private async Task Scan()
     {
-        var (includeNonPresent, includeOptional) = (settings.IncludeNonPresent, settings.IncludeOptional);
+        var (includeNonPresent, includeOptional) = (_settings.IncludeNonPresent, _settings.IncludeOptional);
         var (devices, updates, error) = await Task.Run(() =>
         {
-            var devices = host.GetDevices(includeNonPresent);
+            var devices = _host.GetDevices(includeNonPresent);
             try
             {
-                return (devices, host.SearchDriverUpdates(includeOptional), (string?)null);
+                return (devices, _host.SearchDriverUpdates(includeOptional), (string?)null);
             }
             catch (Exception e)
             {
