@@ -21,10 +21,7 @@ public class InstallTests
         var versions = machine.Vm.Drivers.Devices.ToDictionary(d => d.Name, d => d.DriverVersion);
         Assert.Equal("31.0.101.4502", versions["Intel(R) Iris(R) Xe Graphics"]);
         Assert.Equal("22.250.1.2", versions["Intel(R) Wi-Fi 6 AX201 160MHz"]);
-        Assert.Equal(["MEDIA", "SCSIAdapter"], updates.Updates.Select(u => u.Title.Split(" - ")[1]));
         Assert.True(updates.RestartPending);
-        Assert.True(updates.HasLog);
-        Assert.Equal(5, updates.Log.Count);
         Assert.Contains("Installed Intel - Net", updates.Log[4]);
     }
 

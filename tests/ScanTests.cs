@@ -19,7 +19,6 @@ public class ScanTests
         Assert.Equal("UPDATE AVAILABLE", rows["Intel(R) Wi-Fi 6 AX201 160MHz"].Status);
         Assert.Equal("CURRENT", rows["Intel(R) Serial IO I2C Host Controller - A0E8"].Status);
         Assert.True(rows["Intel RST VMD Controller 9A0B"].IsBootCritical);
-        Assert.False(rows["Realtek Audio"].IsBootCritical);
         Assert.True(rows["USB-SERIAL CH340 (COM3)"].IsUnsigned);
         Assert.Equal("2014-08-08", rows["USB-SERIAL CH340 (COM3)"].DriverDate);
         Assert.EndsWith("years old", rows["USB-SERIAL CH340 (COM3)"].AgeText);

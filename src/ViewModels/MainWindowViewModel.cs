@@ -1,3 +1,5 @@
+using Avalonia.Controls.Notifications;
+using Avalonia.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using DriverGeek.Services;
@@ -14,11 +16,13 @@ public partial class MainWindowViewModel : ObservableObject
     {
         (_host, _settings) = (host, settings);
         Updates = new(host, settings, () => ScanCommand.ExecuteAsync(null));
+        Settings = new(settings, host);
     }
 
     public DriversViewModel Drivers { get; } = new();
     public UpdatesViewModel Updates { get; }
-    public SettingsViewModel Settings { get; } = new();
+    public SettingsViewModel Settings { get; }
+    INotificationManager? _notifications;
 
     /// <summary>Reads the devices and asks Windows Update; installs and changes nothing.</summary>
     [RelayCommand]
@@ -39,5 +43,25 @@ public partial class MainWindowViewModel : ObservableObject
         });
         Drivers.Show(devices, updates, error);
         Updates.Show(devices, updates);
+        _settings.LastScan = DateTime.Now;
+        _settings.Save();
+    }
+
+    /// <summary>Checks now and then every quarter hour whether a scheduled scan is due; notifies on the window.</summary>
+    public Task StartSchedule(INotificationManager notifications)
+    {
+        _notifications = notifications;
+        DispatcherTimer.Run(() => { _ = ScanIfDue(); return true; }, TimeSpan.FromMinutes(15));
+        return ScanIfDue();
+    }
+
+    /// <summary>The Scan button's scan, when the preset says one is due; it only scans, never installs.</summary>
+    async Task ScanIfDue()
+    {
+        if (!Settings.ScanDue(DateTime.Now) || ScanCommand.IsRunning)
+            return;
+        await ScanCommand.ExecuteAsync(null);
+        if (Updates.Updates.Count > 0 && _settings.NotifyOnUpdates)
+            _notifications?.Show(new Notification("DriverGeek", $"{Updates.Updates.Count} driver updates found. Nothing was installed."));
     }
 }
