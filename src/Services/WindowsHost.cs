@@ -101,6 +101,6 @@ public sealed class WindowsHost : IWindowsHost
     {
         var found = session.CreateUpdateSearcher().Search(criteria).Updates;
         for (var i = 0; i < found.Count; i++)
-            yield return found.Item(i);
+            yield return found[i];
     }
 }

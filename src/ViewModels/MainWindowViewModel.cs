@@ -11,6 +11,7 @@ public partial class MainWindowViewModel : ObservableObject
 {
     readonly IWindowsHost _host;
     readonly Services.Settings _settings;
+    INotificationManager? _notifications;
 
     public MainWindowViewModel(IWindowsHost host, Services.Settings settings)
     {
@@ -22,7 +23,6 @@ public partial class MainWindowViewModel : ObservableObject
     public DriversViewModel Drivers { get; } = new();
     public UpdatesViewModel Updates { get; }
     public SettingsViewModel Settings { get; }
-    INotificationManager? _notifications;
 
     /// <summary>Reads the devices and asks Windows Update; installs and changes nothing.</summary>
     [RelayCommand]
